@@ -8,6 +8,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Xml.Serialization;
+using FonSessionService = ManagedLib.SessionServiceRef;
 
 namespace ManagedLib.CashReg
 {
@@ -726,6 +727,12 @@ namespace ManagedLib.CashReg
             catch { }
             return result;
         }
+    }
+
+    public enum SCRksvSocketFunktionCode
+    {
+        CHECK_SERVER_RUNNING,
+        GET_SEE_SNR
     }
 
     [Serializable]

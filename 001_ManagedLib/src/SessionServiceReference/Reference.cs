@@ -110,4 +110,37 @@ namespace ManagedLib.SessionServiceRef {
         [System.ServiceModel.OperationContractAttribute(Action="logout", ReplyAction="*")]
         ManagedLib.SessionServiceRef.logoutResponse logout(ManagedLib.SessionServiceRef.logoutRequest request);
     }
+
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    internal partial class sessionServicePortClient : System.ServiceModel.ClientBase<ManagedLib.SessionServiceRef.sessionServicePort>, ManagedLib.SessionServiceRef.sessionServicePort {
+
+        public sessionServicePortClient() {
+        }
+
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        ManagedLib.SessionServiceRef.loginResponse ManagedLib.SessionServiceRef.sessionServicePort.login(ManagedLib.SessionServiceRef.loginRequest request) {
+            return base.Channel.login(request);
+        }
+
+        public string login(string tid, string benid, string pin, string herstellerid, out int rc, out string msg) {
+            ManagedLib.SessionServiceRef.loginRequest inValue = new ManagedLib.SessionServiceRef.loginRequest(tid, benid, pin, herstellerid);
+            ManagedLib.SessionServiceRef.loginResponse retVal = ((ManagedLib.SessionServiceRef.sessionServicePort)(this)).login(inValue);
+            rc = retVal.rc;
+            msg = retVal.msg;
+            return retVal.id;
+        }
+
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        ManagedLib.SessionServiceRef.logoutResponse ManagedLib.SessionServiceRef.sessionServicePort.logout(ManagedLib.SessionServiceRef.logoutRequest request) {
+            return base.Channel.logout(request);
+        }
+
+        public int logout(string tid, string benid, string id, out string msg) {
+            ManagedLib.SessionServiceRef.logoutRequest inValue = new ManagedLib.SessionServiceRef.logoutRequest(tid, benid, id);
+            ManagedLib.SessionServiceRef.logoutResponse retVal = ((ManagedLib.SessionServiceRef.sessionServicePort)(this)).logout(inValue);
+            msg = retVal.msg;
+            return retVal.rc;
+        }
+    }
 }

@@ -139,6 +139,14 @@ namespace ManagedLib
         }
 
     }
+    enum SequenceType
+    {
+        First = 0,
+        Recurrence = 1,
+        Final = 2,
+        OneOff = 3
+    }
+
     class SepaHeader
     {
         public string CreditorId;
