@@ -359,10 +359,6 @@ namespace Telerik.Windows.Documents.Spreadsheet.Model
                     return cell.GetDouble().ToString(CultureInfo.InvariantCulture);
                 case XLDataType.DateTime:
                     return cell.GetDateTime().ToOADate().ToString(CultureInfo.InvariantCulture);
-                case XLDataType.TimeSpan:
-                    return cell.GetTimeSpan().TotalDays.ToString(CultureInfo.InvariantCulture);
-                case XLDataType.Boolean:
-                    return cell.GetBoolean() ? "TRUE" : "FALSE";
                 default:
                     return cell.GetString();
             }
