@@ -20,7 +20,7 @@ namespace ManagedLib.Tests
             return sepa;
         }
 
-        private static void AddItem(Sepa sepa, string name, double amount, bool noneSepa = false, bool b2b = false, int seqType = 0)
+        private static void AddItem(Sepa sepa, string name, double amount, bool noneSepa = false, bool b2b = false, int seqType = 0, string bic = "COBADEFFXXX")
         {
             sepa.InitItem();
             sepa.ItemName(name);
@@ -37,7 +37,7 @@ namespace ManagedLib.Tests
             else
             {
                 sepa.ItemIBAN("DE89370400440532013000");
-                sepa.ItemBIC("COBADEFFXXX");
+                sepa.ItemBIC(bic);
                 sepa.ItemUnstructuredText("Rechnung " + name);
             }
             sepa.ItemMandateId("M-" + name);
@@ -93,7 +93,7 @@ namespace ManagedLib.Tests
                 sepa.HeaderStuzzaNS(true);
                 AddItem(sepa, "A", 10, seqType: 1);
                 AddItem(sepa, "B", 20, b2b: true, seqType: 3);
-                AddItem(sepa, "C", 30, seqType: 1);
+                AddItem(sepa, "C", 30, seqType: 1, bic: "");
                 AddItem(sepa, "D", 40, seqType: 0);
 
                 Assert.True(sepa.SaveDD(folder.Path, true), sepa.GetLastError());
@@ -111,6 +111,8 @@ namespace ManagedLib.Tests
                 Assert.Equal(new[] { "20.00", "40.00", "40.00" }, payments.Select(p => Values(p, "CtrlSum")[0]));
                 Assert.Equal(new[] { "M-A", "M-C" }, Values(payments[2], "MndtId"));
                 Assert.Equal(new[] { "2025-06-01", "2025-06-01" }, Values(payments[2], "DtOfSgntr"));
+                Assert.Equal(new[] { "BKAUATWW", "COBADEFFXXX" }, Values(payments[2], "BIC"));
+                Assert.Equal(new[] { "NOTPROVIDED" }, Values(payments[2].Descendants(root.Name.Namespace + "DbtrAgt").Last(), "Id"));
                 Assert.Equal(new[] { "AT12ZZZ00000000001" }, Values(payments[0].Element(root.Name.Namespace + "CdtrSchmeId"), "Id").Skip(1));
             }
         }

@@ -173,7 +173,7 @@ namespace ManagedLib
             xeDrctDbtTxInf.AppendChild(
                 CreateNode("DbtrAgt", null,
                     CreateNode("FinInstnId", null,
-                        CreateNode("BIC", item.BIC)
+                        string.IsNullOrEmpty(item.BIC) ? CreateNode("Othr", null, CreateNode("Id", "NOTPROVIDED")) : CreateNode("BIC", item.BIC)
                     )
                 )
                 );
