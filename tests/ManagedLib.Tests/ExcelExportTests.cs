@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using ClosedXML.Excel;
 using Xunit;
 
@@ -86,7 +87,9 @@ namespace ManagedLib.Tests
             Assert.True(excel.CloseWorkbook());
 
             ExcelExport opened = new ExcelExport();
-            Assert.True(opened.OpenWorkbook(file));
+            // ein anderer hat die Datei gerade nur zum Lesen geöffnet
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.True(opened.OpenWorkbook(file), opened.GetLastError());
             Assert.Equal("erstes Blatt", opened.GetText(0, 0));
             Assert.True(opened.SetActiveWorksheet(opened.GetWorksheetByName("Daten")));
             Assert.Equal("zweites Blatt", opened.GetText(0, 0));

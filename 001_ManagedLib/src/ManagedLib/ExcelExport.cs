@@ -48,7 +48,7 @@ namespace ManagedLib
 					throw new Exception("Es ist bereits eine Exceldatei geöffnet.");
 
 				IWorkbookFormatProvider formatProvider = new XlsxFormatProvider();
-				using (Stream input = new FileStream(fileName, FileMode.Open))
+				using (Stream input = new FileStream(fileName, FileMode.Open, FileAccess.Read))
 				{
 					workbook = formatProvider.Import(input);
 					if (workbook.Worksheets.Count == 0)
