@@ -5,7 +5,6 @@
 // Start: mono RksvServer.exe PORT SERIENNUMMER [SERIENNUMMER ...]
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -55,15 +54,7 @@ namespace RksvServer
                 using (client)
                 using (NetworkStream stream = client.GetStream())
                 {
-                    MemoryStream received = new MemoryStream();
-                    byte[] chunk = new byte[2048];
-                    SCRksvSocketData request = null;
-                    int count;
-                    while (request == null && (count = stream.Read(chunk, 0, chunk.Length)) > 0)
-                    {
-                        received.Write(chunk, 0, count);
-                        request = SocketDataSerialisation.StringToObject(Encoding.UTF8.GetString(received.ToArray()));
-                    }
+                    SCRksvSocketData request = SocketDataSerialisation.StreamToObject(stream);
                     if (request == null)
                         continue;
 

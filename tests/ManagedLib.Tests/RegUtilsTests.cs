@@ -1,4 +1,9 @@
 using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Security.Cryptography.X509Certificates;
 using ManagedLib.CashReg;
 using Xunit;
@@ -60,11 +65,13 @@ namespace ManagedLib.Tests
         public void RemoteSigningServer()
         {
             int port = TempFolder.FreePort();
-            RksvServer.Server server = new RksvServer.Server(port, new[] { "5EE1", "A0B1C2" });
+            // so viele Signaturkarten, dass die Antwort länger als 2048 Bytes ist
+            string[] serials = Enumerable.Range(0, 100).Select(i => "5EE1" + i.ToString("X4")).ToArray();
+            RksvServer.Server server = new RksvServer.Server(port, serials);
             server.Start();
             try
             {
-                Assert.Equal("5EE1|A0B1C2", utils.GetAllSEEZertifikatSeriennummern("127.0.0.1", port.ToString()));
+                Assert.Equal(string.Join("|", serials), utils.GetAllSEEZertifikatSeriennummern("127.0.0.1", port.ToString()));
                 Assert.True(utils.CheckRemoteServerRunning("127.0.0.1", port.ToString()));
                 Assert.Equal("", utils.GetAllSEEZertifikatSeriennummern("", port.ToString()));
                 Assert.Equal("", utils.GetAllSEEZertifikatSeriennummern("127.0.0.1", ""));
@@ -75,6 +82,29 @@ namespace ManagedLib.Tests
             }
             Assert.Equal("", utils.GetAllSEEZertifikatSeriennummern("127.0.0.1", port.ToString()));
             Assert.False(utils.CheckRemoteServerRunning("127.0.0.1", port.ToString()));
+        }
+
+        [Fact]
+        public void RemoteSigningServerReplyInTwoParts()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Thread peer = new Thread(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                using (NetworkStream stream = client.GetStream())
+                {
+                    SocketDataSerialisation.StreamToObject(stream);
+                    byte[] reply = Encoding.UTF8.GetBytes(SocketDataSerialisation.ObjectToString(new SCRksvSocketData { Out_ServerRunOK = true }));
+                    stream.Write(reply, 0, 100);
+                    Thread.Sleep(200);
+                    stream.Write(reply, 100, reply.Length - 100);
+                }
+            });
+            peer.Start();
+            Assert.True(utils.CheckRemoteServerRunning("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port.ToString()));
+            peer.Join();
+            listener.Stop();
         }
     }
 }

@@ -638,10 +638,7 @@ namespace ManagedLib.CashReg
                     stream.Write(payload_send, 0, payload_send.Count());
                     stream.Flush();
 
-                    byte[] payload_receive = new byte[2048];
-                    stream.Read(payload_receive, 0, 2048);
-                    
-                    var data_received = SocketDataSerialisation.StringToObject(Encoding.UTF8.GetString(payload_receive));
+                    var data_received = SocketDataSerialisation.StreamToObject(stream);
                     if (data_received != null && data_received.Out_SEE_SNR_Liste != null)
                     {
                         StringBuilder sb = new StringBuilder();
@@ -713,10 +710,7 @@ namespace ManagedLib.CashReg
                     stream.Write(payload_send, 0, payload_send.Count());
                     stream.Flush();
 
-                    byte[] payload_receive = new byte[2048];
-                    stream.Read(payload_receive, 0, 2048);
-
-                    var data_received = SocketDataSerialisation.StringToObject(Encoding.UTF8.GetString(payload_receive));
+                    var data_received = SocketDataSerialisation.StreamToObject(stream);
                     if (data_received != null)
                     {
                         result = data_received.Out_ServerRunOK;
@@ -774,6 +768,21 @@ namespace ManagedLib.CashReg
             }
             catch { }
             return null;
+        }
+
+        // liest, bis die Daten vollständig sind, auch wenn sie in mehreren Teilen ankommen
+        public static SCRksvSocketData StreamToObject(Stream stream)
+        {
+            MemoryStream received = new MemoryStream();
+            byte[] buffer = new byte[2048];
+            SCRksvSocketData data = null;
+            int count;
+            while (data == null && (count = stream.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                received.Write(buffer, 0, count);
+                data = StringToObject(Encoding.UTF8.GetString(received.ToArray()));
+            }
+            return data;
         }
     }
 }
