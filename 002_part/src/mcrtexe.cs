@@ -3062,7 +3062,7 @@ internal partial class Module1
                     }
                     catch (OutOfMemoryException)
                     {
-                        var hglobal = Marshal.ReAllocHGlobal(new IntPtr(ptr), new IntPtr((int)(*__pexit_list_size * 4 + 8)));
+                        var hglobal = Marshal.ReAllocHGlobal(new IntPtr(ptr), new IntPtr((int)(*__pexit_list_size * 4 + 16)));
                         ptr2 = (delegate*<void>*)((byte*)hglobal.ToPointer() + ((byte*)ptr2 - (byte*)ptr));
                         ptr = (delegate*<void>*)hglobal.ToPointer();
                         *__pexit_list_size += 4u;
