@@ -612,7 +612,7 @@ namespace ManagedLib
 		public string GetCellId(int col, int row)
 		{
 			col++;
-			System.Text.StringBuilder dividend = new System.Text.StringBuilder();
+			System.Text.StringBuilder cellId = new System.Text.StringBuilder();
 			while (col > 0)
 			{
 				int modulo = col % 26;
@@ -621,20 +621,19 @@ namespace ManagedLib
 					modulo = 26;
 					col -= 1;
 				}
-				dividend.Insert(0, Convert.ToChar(modulo + 64));
+				cellId.Insert(0, Convert.ToChar(modulo + 64));
 				col /= 26;
 			}
 
-			dividend.Append(++row);
-			return dividend.ToString();
+			cellId.Append(++row);
+			return cellId.ToString();
 		}
 
 		public string GetCellRangeId(int col, int row, int toCol, int toRow)
 		{
 			string id1 = GetCellId(col, row);
 			string id2 = GetCellId(toCol, toRow);
-			string id = id1 + ":" + id2;
-			return id;
+			return id1 + ":" + id2;
 		}
 
 		public string GetLastError()
