@@ -735,7 +735,7 @@ namespace ManagedLib.CashReg
         public SCRksvSocketFunktionCode FunktionCode;
         public string LastError;             // every
         public bool Out_ServerRunOK;         // CheckRemoteServerRunning
-        public List<string> Out_SEE_SNR_Liste; // GetAllSEZertifikatSeriennummer
+        public List<string> Out_SEE_SNR_Liste; // GetAllSEEZertifikatSeriennummern
         public string In_AufbereiteteBelegdaten;    // Signatur
         public string In_hexSEEZertSNrUse;          // Signatur
         public string Out_JWSSignaturKompakt;       // Signatur
@@ -763,7 +763,7 @@ namespace ManagedLib.CashReg
             try
             {
                 var formatter = new XmlSerializer(typeof(SCRksvSocketData));
-                var mem = (MemoryStream)Tools.StringToStream(utf8Str);
+                var mem = Tools.StringToStream(utf8Str);
                 return ((SCRksvSocketData)formatter.Deserialize(mem));
             }
             catch { }
