@@ -260,7 +260,7 @@ internal partial class Module1
         if (ptr != null)
         {
             ka((msclr.aw*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -346,7 +346,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.ApiClient ApiClientHandleGet(ax* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.ApiClient)gCHandle.Target;
     }
 
@@ -355,7 +355,7 @@ internal partial class Module1
     internal static unsafe void ApiClientHandleDtor(ax* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -370,7 +370,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ApiClientRootIsValid(msclr.aw* t)
     {
-        return (byte)((ApiClientHandleGet((ax*)t) != null) ? 1 : 0) != 0;
+        return ApiClientHandleGet((ax*)t) != null;
     }
 
     internal static unsafe msclr.aw* ApiClientRootAssign(msclr.aw* t, ManagedLib.ApiClient _right)
@@ -384,7 +384,7 @@ internal partial class Module1
         var ptr = ApiClientHandleGet((ax*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((ApiClientHandleGet((ax*)t) != null) ? 1 : 0) != 0)
+            if (ApiClientHandleGet((ax*)t) != null)
             {
                 (ApiClientHandleGet((ax*)t) as IDisposable)?.Dispose();
             }
@@ -398,7 +398,7 @@ internal partial class Module1
     internal static unsafe ax* ApiClientHandleSet(ax* x, ManagedLib.ApiClient t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -421,7 +421,7 @@ internal partial class Module1
         if (ptr != null)
         {
             lc((msclr.bm*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -533,7 +533,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.CashReg.CashRegister CashRegisterHandleGet(bn* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.CashReg.CashRegister)gCHandle.Target;
     }
 
@@ -542,7 +542,7 @@ internal partial class Module1
     internal static unsafe void CashRegisterHandleDtor(bn* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -557,7 +557,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool CashRegisterRootIsValid(msclr.bm* t)
     {
-        return (byte)((CashRegisterHandleGet((bn*)t) != null) ? 1 : 0) != 0;
+        return CashRegisterHandleGet((bn*)t) != null;
     }
 
     internal static unsafe msclr.bm* CashRegisterRootAssign(msclr.bm* t, ManagedLib.CashReg.CashRegister _right)
@@ -571,7 +571,7 @@ internal partial class Module1
         var ptr = CashRegisterHandleGet((bn*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((CashRegisterHandleGet((bn*)t) != null) ? 1 : 0) != 0)
+            if (CashRegisterHandleGet((bn*)t) != null)
             {
                 (CashRegisterHandleGet((bn*)t) as IDisposable)?.Dispose();
             }
@@ -585,7 +585,7 @@ internal partial class Module1
     internal static unsafe bn* CashRegisterHandleSet(bn* x, ManagedLib.CashReg.CashRegister t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -608,7 +608,7 @@ internal partial class Module1
         if (ptr != null)
         {
             mg((msclr.bo*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -724,7 +724,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.Contact ContactHandleGet(bp* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.Contact)gCHandle.Target;
     }
 
@@ -733,7 +733,7 @@ internal partial class Module1
     internal static unsafe void ContactHandleDtor(bp* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -748,7 +748,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ContactRootIsValid(msclr.bo* t)
     {
-        return (byte)((ContactHandleGet((bp*)t) != null) ? 1 : 0) != 0;
+        return ContactHandleGet((bp*)t) != null;
     }
 
     internal static unsafe msclr.bo* ContactRootAssign(msclr.bo* t, ManagedLib.Contact _right)
@@ -762,7 +762,7 @@ internal partial class Module1
         var ptr = ContactHandleGet((bp*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((ContactHandleGet((bp*)t) != null) ? 1 : 0) != 0)
+            if (ContactHandleGet((bp*)t) != null)
             {
                 (ContactHandleGet((bp*)t) as IDisposable)?.Dispose();
             }
@@ -776,7 +776,7 @@ internal partial class Module1
     internal static unsafe bp* ContactHandleSet(bp* x, ManagedLib.Contact t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -799,7 +799,7 @@ internal partial class Module1
         if (ptr != null)
         {
             of((msclr.bq*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -1094,7 +1094,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.ExcelExport ExcelHandleGet(br* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.ExcelExport)gCHandle.Target;
     }
 
@@ -1103,7 +1103,7 @@ internal partial class Module1
     internal static unsafe void ExcelHandleDtor(br* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -1118,7 +1118,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ExcelRootIsValid(msclr.bq* t)
     {
-        return (byte)((ExcelHandleGet((br*)t) != null) ? 1 : 0) != 0;
+        return ExcelHandleGet((br*)t) != null;
     }
 
     internal static unsafe msclr.bq* ExcelRootAssign(msclr.bq* t, ManagedLib.ExcelExport _right)
@@ -1132,7 +1132,7 @@ internal partial class Module1
         var ptr = ExcelHandleGet((br*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((ExcelHandleGet((br*)t) != null) ? 1 : 0) != 0)
+            if (ExcelHandleGet((br*)t) != null)
             {
                 (ExcelHandleGet((br*)t) as IDisposable)?.Dispose();
             }
@@ -1146,7 +1146,7 @@ internal partial class Module1
     internal static unsafe br* ExcelHandleSet(br* x, ManagedLib.ExcelExport t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -1169,7 +1169,7 @@ internal partial class Module1
         if (ptr != null)
         {
             pd((msclr.bs*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -1244,7 +1244,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.ImageDrawer ImageDrawerHandleGet(bt* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.ImageDrawer)gCHandle.Target;
     }
 
@@ -1253,7 +1253,7 @@ internal partial class Module1
     internal static unsafe void ImageDrawerHandleDtor(bt* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -1268,7 +1268,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ImageDrawerRootIsValid(msclr.bs* t)
     {
-        return (byte)((ImageDrawerHandleGet((bt*)t) != null) ? 1 : 0) != 0;
+        return ImageDrawerHandleGet((bt*)t) != null;
     }
 
     internal static unsafe msclr.bs* ImageDrawerRootAssign(msclr.bs* t, ManagedLib.ImageDrawer _right)
@@ -1282,7 +1282,7 @@ internal partial class Module1
         var ptr = ImageDrawerHandleGet((bt*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((ImageDrawerHandleGet((bt*)t) != null) ? 1 : 0) != 0)
+            if (ImageDrawerHandleGet((bt*)t) != null)
             {
                 (ImageDrawerHandleGet((bt*)t) as IDisposable)?.Dispose();
             }
@@ -1296,7 +1296,7 @@ internal partial class Module1
     internal static unsafe bt* ImageDrawerHandleSet(bt* x, ManagedLib.ImageDrawer t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -1374,7 +1374,7 @@ internal partial class Module1
         if (ptr != null)
         {
             qm((msclr.cp*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -1458,7 +1458,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.CashReg.RegUtils RegUtilsHandleGet(cq* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.CashReg.RegUtils)gCHandle.Target;
     }
 
@@ -1467,7 +1467,7 @@ internal partial class Module1
     internal static unsafe void RegUtilsHandleDtor(cq* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -1482,7 +1482,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool RegUtilsRootIsValid(msclr.cp* t)
     {
-        return (byte)((RegUtilsHandleGet((cq*)t) != null) ? 1 : 0) != 0;
+        return RegUtilsHandleGet((cq*)t) != null;
     }
 
     internal static unsafe msclr.cp* RegUtilsRootAssign(msclr.cp* t, ManagedLib.CashReg.RegUtils _right)
@@ -1496,7 +1496,7 @@ internal partial class Module1
         var ptr = RegUtilsHandleGet((cq*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((RegUtilsHandleGet((cq*)t) != null) ? 1 : 0) != 0)
+            if (RegUtilsHandleGet((cq*)t) != null)
             {
                 (RegUtilsHandleGet((cq*)t) as IDisposable)?.Dispose();
             }
@@ -1510,7 +1510,7 @@ internal partial class Module1
     internal static unsafe cq* RegUtilsHandleSet(cq* x, ManagedLib.CashReg.RegUtils t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -1538,7 +1538,7 @@ internal partial class Module1
         if (ptr != null)
         {
             sc((msclr.cv*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -1713,7 +1713,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.Sepa SepaHandleGet(cw* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.Sepa)gCHandle.Target;
     }
 
@@ -1722,7 +1722,7 @@ internal partial class Module1
     internal static unsafe void SepaHandleDtor(cw* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -1737,7 +1737,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool SepaRootIsValid(msclr.cv* t)
     {
-        return (byte)((SepaHandleGet((cw*)t) != null) ? 1 : 0) != 0;
+        return SepaHandleGet((cw*)t) != null;
     }
 
     internal static unsafe msclr.cv* SepaRootAssign(msclr.cv* t, ManagedLib.Sepa _right)
@@ -1751,7 +1751,7 @@ internal partial class Module1
         var ptr = SepaHandleGet((cw*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((SepaHandleGet((cw*)t) != null) ? 1 : 0) != 0)
+            if (SepaHandleGet((cw*)t) != null)
             {
                 (SepaHandleGet((cw*)t) as IDisposable)?.Dispose();
             }
@@ -1765,7 +1765,7 @@ internal partial class Module1
     internal static unsafe cw* SepaHandleSet(cw* x, ManagedLib.Sepa t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -1788,7 +1788,7 @@ internal partial class Module1
         if (ptr != null)
         {
             sz((msclr.cx*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -1872,7 +1872,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.CashReg.Sign SignHandleGet(cy* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.CashReg.Sign)gCHandle.Target;
     }
 
@@ -1881,7 +1881,7 @@ internal partial class Module1
     internal static unsafe void SignHandleDtor(cy* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -1896,7 +1896,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool SignRootIsValid(msclr.cx* t)
     {
-        return (byte)((SignHandleGet((cy*)t) != null) ? 1 : 0) != 0;
+        return SignHandleGet((cy*)t) != null;
     }
 
     internal static unsafe msclr.cx* SignRootAssign(msclr.cx* t, ManagedLib.CashReg.Sign _right)
@@ -1910,7 +1910,7 @@ internal partial class Module1
         var ptr = SignHandleGet((cy*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((SignHandleGet((cy*)t) != null) ? 1 : 0) != 0)
+            if (SignHandleGet((cy*)t) != null)
             {
                 (SignHandleGet((cy*)t) as IDisposable)?.Dispose();
             }
@@ -1924,7 +1924,7 @@ internal partial class Module1
     internal static unsafe cy* SignHandleSet(cy* x, ManagedLib.CashReg.Sign t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -1947,7 +1947,7 @@ internal partial class Module1
         if (ptr != null)
         {
             uc((msclr.cz*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -2053,7 +2053,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.Smtp SmtpHandleGet(da* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.Smtp)gCHandle.Target;
     }
 
@@ -2062,7 +2062,7 @@ internal partial class Module1
     internal static unsafe void SmtpHandleDtor(da* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -2077,7 +2077,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool SmtpRootIsValid(msclr.cz* t)
     {
-        return (byte)((SmtpHandleGet((da*)t) != null) ? 1 : 0) != 0;
+        return SmtpHandleGet((da*)t) != null;
     }
 
     internal static unsafe msclr.cz* SmtpRootAssign(msclr.cz* t, ManagedLib.Smtp _right)
@@ -2091,7 +2091,7 @@ internal partial class Module1
         var ptr = SmtpHandleGet((da*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((SmtpHandleGet((da*)t) != null) ? 1 : 0) != 0)
+            if (SmtpHandleGet((da*)t) != null)
             {
                 (SmtpHandleGet((da*)t) as IDisposable)?.Dispose();
             }
@@ -2105,7 +2105,7 @@ internal partial class Module1
     internal static unsafe da* SmtpHandleSet(da* x, ManagedLib.Smtp t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -2128,7 +2128,7 @@ internal partial class Module1
         if (ptr != null)
         {
             uw((msclr.db*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -2194,7 +2194,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.UidCheck UidCheckHandleGet(dc* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.UidCheck)gCHandle.Target;
     }
 
@@ -2203,7 +2203,7 @@ internal partial class Module1
     internal static unsafe void UidCheckHandleDtor(dc* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -2218,7 +2218,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool UidCheckRootIsValid(msclr.db* t)
     {
-        return (byte)((UidCheckHandleGet((dc*)t) != null) ? 1 : 0) != 0;
+        return UidCheckHandleGet((dc*)t) != null;
     }
 
     internal static unsafe msclr.db* UidCheckRootAssign(msclr.db* t, ManagedLib.UidCheck _right)
@@ -2232,7 +2232,7 @@ internal partial class Module1
         var ptr = UidCheckHandleGet((dc*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((UidCheckHandleGet((dc*)t) != null) ? 1 : 0) != 0)
+            if (UidCheckHandleGet((dc*)t) != null)
             {
                 (UidCheckHandleGet((dc*)t) as IDisposable)?.Dispose();
             }
@@ -2246,7 +2246,7 @@ internal partial class Module1
     internal static unsafe dc* UidCheckHandleSet(dc* x, ManagedLib.UidCheck t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -2269,7 +2269,7 @@ internal partial class Module1
         if (ptr != null)
         {
             wd((msclr.dd*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -2406,7 +2406,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.Utils UtilsHandleGet(de* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.Utils)gCHandle.Target;
     }
 
@@ -2415,7 +2415,7 @@ internal partial class Module1
     internal static unsafe void UtilsHandleDtor(de* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -2430,7 +2430,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool UtilsRootIsValid(msclr.dd* t)
     {
-        return (byte)((UtilsHandleGet((de*)t) != null) ? 1 : 0) != 0;
+        return UtilsHandleGet((de*)t) != null;
     }
 
     internal static unsafe msclr.dd* UtilsRootAssign(msclr.dd* t, ManagedLib.Utils _right)
@@ -2444,7 +2444,7 @@ internal partial class Module1
         var ptr = UtilsHandleGet((de*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((UtilsHandleGet((de*)t) != null) ? 1 : 0) != 0)
+            if (UtilsHandleGet((de*)t) != null)
             {
                 (UtilsHandleGet((de*)t) as IDisposable)?.Dispose();
             }
@@ -2458,7 +2458,7 @@ internal partial class Module1
     internal static unsafe de* UtilsHandleSet(de* x, ManagedLib.Utils t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -2481,7 +2481,7 @@ internal partial class Module1
         if (ptr != null)
         {
             xd((msclr.dp*)ptr);
-            delete((void*)ptr, 4u);
+            delete(ptr, 4u);
         }
     }
 
@@ -2579,7 +2579,7 @@ internal partial class Module1
     internal static unsafe ManagedLib.WebClient WebClientHandleGet(dq* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (ManagedLib.WebClient)gCHandle.Target;
     }
 
@@ -2588,7 +2588,7 @@ internal partial class Module1
     internal static unsafe void WebClientHandleDtor(dq* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -2603,7 +2603,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool WebClientRootIsValid(msclr.dp* t)
     {
-        return (byte)((WebClientHandleGet((dq*)t) != null) ? 1 : 0) != 0;
+        return WebClientHandleGet((dq*)t) != null;
     }
 
     internal static unsafe msclr.dp* WebClientRootAssign(msclr.dp* t, ManagedLib.WebClient _right)
@@ -2617,7 +2617,7 @@ internal partial class Module1
         var ptr = WebClientHandleGet((dq*)t);
         if ((object)ptr != _new_ptr)
         {
-            if ((byte)((WebClientHandleGet((dq*)t) != null) ? 1 : 0) != 0)
+            if (WebClientHandleGet((dq*)t) != null)
             {
                 (WebClientHandleGet((dq*)t) as IDisposable)?.Dispose();
             }
@@ -2631,7 +2631,7 @@ internal partial class Module1
     internal static unsafe dq* WebClientHandleSet(dq* x, ManagedLib.WebClient t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -2689,8 +2689,7 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static unsafe Guid ToGuid(_GUID* guid)
     {
-        var result = new Guid((uint)(*(int*)guid), *(ushort*)((byte*)guid + 4), *(ushort*)((byte*)guid + 6), *((byte*)guid + 8), *((byte*)guid + 9), *((byte*)guid + 10), *((byte*)guid + 11), *((byte*)guid + 12), *((byte*)guid + 13), *((byte*)guid + 14), *((byte*)guid + 15));
-        return result;
+        return new Guid((uint)(*(int*)guid), *(ushort*)((byte*)guid + 4), *(ushort*)((byte*)guid + 6), *((byte*)guid + 8), *((byte*)guid + 9), *((byte*)guid + 10), *((byte*)guid + 11), *((byte*)guid + 12), *((byte*)guid + 13), *((byte*)guid + 14), *((byte*)guid + 15));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -2717,7 +2716,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInitializationRequired()
     {
-        return (byte)((xw() && !hl) || (xx() && !hs && (int)__scrt_current_native_startup_state == 0) ? 1 : 0) != 0;
+        return (xw() && !hl) || (xx() && !hs && (int)__scrt_current_native_startup_state == 0);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -2884,7 +2883,7 @@ internal partial class Module1
     internal static unsafe string ErrorMessageGet(ee* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         return (string)gCHandle.Target;
     }
 
@@ -2893,7 +2892,7 @@ internal partial class Module1
     internal static unsafe ee* ErrorMessageSet(ee* x, string t)
     {
         var iptr = new IntPtr(*(int*)x);
-        var target = (GCHandle)(IntPtr)iptr;
+        var target = (GCHandle)iptr;
         target.Target = t;
         return x;
     }
@@ -2903,7 +2902,7 @@ internal partial class Module1
     internal static unsafe void ErrorMessageDtor(ee* t)
     {
         var iptr = new IntPtr(*(int*)t);
-        var gCHandle = (GCHandle)(IntPtr)iptr;
+        var gCHandle = (GCHandle)iptr;
         gCHandle.Free();
         *(int*)t = 0;
     }
@@ -2943,7 +2942,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockInitialized()
     {
-        return (byte)((ze() != null) ? 1 : 0) != 0;
+        return ze() != null;
     }
 
     [SecurityCritical]
@@ -3034,14 +3033,13 @@ internal partial class Module1
     [SecurityCritical]
     internal static unsafe int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
     {
-        var result = true;
         delegate*<void> registered = null;
         if (func == null)
         {
             return -1;
         }
 
-        if (TryEnterLock() == result)
+        if (TryEnterLock())
         {
             try
             {
@@ -3096,9 +3094,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        var result = true;
         var result2 = 0;
-        if (InitializeLock() == result)
+        if (InitializeLock())
         {
             var hglobal = Marshal.AllocHGlobal(128);
             ic = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
@@ -3114,8 +3111,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_app_domain()
     {
-        var result = true;
-        if (InitializeLock() == result)
+        if (InitializeLock())
         {
             var hglobal = Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
