@@ -2365,9 +2365,9 @@ internal partial class Module1
     internal static unsafe bool UtilsReadTextFile(CUtilsWrapper* t, sbyte* filename, int encoder, [MarshalAs(UnmanagedType.U1)] bool toarray, sbyte separator, sbyte** content)
     {
         bool result = default(bool);
-        string texct = null;
-        result = UtilsHandleGet((de*)(*(int*)t)).ReadTextFile(new string(filename), encoder, toarray, (char)separator, out texct);
-        var ptr = Marshal.StringToHGlobalAnsi(texct);
+        string text = null;
+        result = UtilsHandleGet((de*)(*(int*)t)).ReadTextFile(new string(filename), encoder, toarray, (char)separator, out text);
+        var ptr = Marshal.StringToHGlobalAnsi(text);
         *content = (sbyte*)ptr.ToPointer();
         return result;
     }
